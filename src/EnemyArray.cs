@@ -28,9 +28,6 @@ public class EnemyArray : MonoBehaviour
 	[SerializeField] float[] arrays_2_180;//2
 	[SerializeField] float[] arrays_3_140;//3
 	[SerializeField] float[] arrays_4_160;//4
-	/// <summary>
-	/// longArrays is never filled, and getLongArray reads middleArrays instead.
-	/// </summary>
 	private float[][] shortArrays = new float[1][];
 	private float[][] middleArrays = new float[2][];
 	private float[][] longArrays = new float[1][];
@@ -45,6 +42,8 @@ public class EnemyArray : MonoBehaviour
 		//間の配列
 		middleArrays[0] = arrays_2_180;
 		middleArrays[1] = arrays_3_140;
+		//長い配列
+		longArrays[0] = arrays_4_160;
 	}
 
 	public float[] getShortArray()
@@ -60,6 +59,6 @@ public class EnemyArray : MonoBehaviour
 
 	public float[] getLongArray()
 	{
-		return middleArrays[Random.Range(0,2)];
+		return longArrays[0];
 	}
 }

@@ -27,6 +27,13 @@ public class FloorEdit : MonoBehaviour {
 		transform.localPositionXY(x,y);
 		SetSize();
 	}
+	// Resizes when count is changed in the editor.
+	void Update(){
+		if(preCount != count){
+			preCount = count;
+			SetSize();
+		}
+	}
 	private void SetSize(){
 		// Width is count blocks of constWidth, e.g. 5 × 100 = 500.
 		setWidth = constWidth*count;

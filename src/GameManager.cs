@@ -111,7 +111,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
         InitAds();
     }
 
-    void OnEnalbe()
+    void OnEnable()
     {
         // ログイン確認を最初以外も含める
         if (startFlag)
@@ -693,7 +693,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
     }
 
     // BGMを変更する
-    public void ChangeBGM(Audio audio, bool play)
+    public void ChangeBGM(Audio audio, bool play = true)
     {
         // Asking for the track already set does nothing, so the same music is not restarted.
         if (nowAudio != audio)

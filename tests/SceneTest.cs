@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test gets its own save folder, a fixed random seed and the console's output.</summary>
+public abstract class SceneTest : IDisposable
+{
+	private readonly TextWriter console = Console.Out;
+	protected readonly string save = Directory.CreateTempSubdirectory("game-test").FullName;
+	protected readonly StringWriter output = new StringWriter();
+	protected Shell shell;
+
+	protected SceneTest()
+	{
+		Application.persistentDataPath = save;
+		Application.systemLanguage = SystemLanguage.English;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		UnityEngine.Random.InitState(7);
+		Console.SetOut(output);
+	}
+
+	protected GameManager gm { get { return GameManager.Instance; } }
+
+	protected Shell Game() { return shell = GameScene.Build(); }
+
+	/// <summary>Runs typed commands and returns what they printed.</summary>
+	protected string Do(params string[] commands)
+	{
+		int start = output.GetStringBuilder().Length;
+		foreach (string c in commands) shell.Execute(c);
+		return output.ToString().Substring(start);
+	}
+
+	/// <summary>Writes a save as an earlier session would have left it.</summary>
+	protected void Saved(params object[] keysAndValues)
+	{
+		for (int i = 0; i < keysAndValues.Length; i += 2)
+			if (keysAndValues[i + 1] is int n) PlayerPrefs.SetInt((string)keysAndValues[i], n);
+			else PlayerPrefs.SetString((string)keysAndValues[i], (string)keysAndValues[i + 1]);
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>A first pick of characters 0 and 1 and a started run.</summary>
+	protected string StartRun()
+	{
+		return Do("click start", "click 0", "click 1", "click ok", "wait 1.1");
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Directory.Delete(save, true);
+	}
+}
