@@ -109,9 +109,10 @@ public static class GameScene
 		s.Label("Soon", comingSoon, "coming soon");
 		GameObject slotAtlases = s.Obj("SlotAtlases", panel);
 		Func<int, string, UISprite> slotSprite = (i, n) => s.Sprite(n + i, choice, n, x: i * 100);
+		UISprite[] frames = Enumerable.Range(0, 6).Select(i => slotSprite(i, "priceFrame")).ToArray();
 		s.Set(select, "myCoin", s.Label("MyCoin", choice), "nowPage", s.Label("Page", choice), "choiceP", choice, "confirmP", confirm,
 			"comingSoon", comingSoon, "pageMax", 3,
-			"mainSP", s.Sprite("MainChara", choice, "chara"), "subSP", s.Sprite("SubChara", choice, "chara"),
+			"mainSP", s.Sprite("LeadPreview", choice, "chara"), "subSP", s.Sprite("PartnerPreview", choice, "chara"),
 			"mainBSP", s.Sprite("MainTab", choice, "tab"), "subBSP", s.Sprite("SubTab", choice, "tab"),
 			"mainTagSP", s.Sprite("MainTag", choice, "cselect1_on"), "subTagSP", s.Sprite("SubTag", choice, "cselect2_off"),
 			"mainBtn", s.Button("main", choice, select.OnMain), "subBtn", s.Button("sub", choice, select.OnSub),
@@ -121,8 +122,7 @@ public static class GameScene
 			"charaSPs", Enumerable.Range(0, 6).Select(i => slotSprite(i, "chara")).ToArray(),
 			"charaFaceSPs", Enumerable.Range(0, 6).Select(i => slotSprite(i, "face")).ToArray(),
 			"charaBackSPs", Enumerable.Range(0, 6).Select(i => slotSprite(i, "back")).ToArray(),
-			"valueFrame", Enumerable.Range(0, 6).Select(i => slotSprite(i, "priceFrame")).ToArray(),
-			"charaValue", Enumerable.Range(0, 6).Select(i => s.Label("price" + i, choice)).ToArray(),
+			"valueFrame", frames, "charaValue", frames.Select((f, i) => s.Label("price" + i, f.gameObject)).ToArray(),
 			"charaAtlas", Enumerable.Range(0, 6).Select(i => s.Obj("slot" + i, slotAtlases).AddComponent<UIAtlas>()).ToArray(),
 			"selectBtns", Enumerable.Range(0, 6).Select(i => s.Button(i.ToString(), choice, select.OnSelect)).ToArray(),
 			"confirmAtlas", s.Obj("ConfirmAtlas", slotAtlases).AddComponent<UIAtlas>(),
@@ -244,7 +244,8 @@ public static class GameScene
 		s.Collider(coin);
 		enemy(s.Obj("Enemy1", enemys, false), typeof(StandEnemy), "enemy1");
 		enemy(s.Obj("Enemy2", enemys, false), typeof(StandEnemy), "enemy2");
-		GameObject fly = s.Obj("Fly", root, false);
+		// The flyer enters at the screen's right edge, so it moves with the view.
+		GameObject fly = s.Obj("Fly", moves, false);
 		s.Set(enemy(fly, typeof(FlyEnemy), "fly"), "mySPA", fly.AddComponent<UISpriteAnimation>());
 		GameObject feverItem = s.Obj("FeverItem", root, false, "Item");
 		s.Add<Fever>(feverItem, "mySprite", s.Add<UISprite>(feverItem, "spriteName", "fever"), "itemName", "fever", "effectName", "get");

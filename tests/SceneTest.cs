@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +44,34 @@ public abstract class SceneTest : IDisposable
 			else PlayerPrefs.SetString((string)keysAndValues[i], (string)keysAndValues[i + 1]);
 		PlayerPrefs.Save();
 	}
+
+	/// <summary>The object of that name whose ancestors include the names before it.</summary>
+	protected static GameObject Obj(params string[] path)
+	{
+		return Engine.Objects.First(o => o.name == path[path.Length - 1] && path.Take(path.Length - 1).All(p => Ancestor(o, p)));
+	}
+
+	private static bool Ancestor(GameObject o, string name)
+	{
+		for (Transform t = o.transform.parent; t != null; t = t.parent) if (t.name == name) return true;
+		return false;
+	}
+
+	protected static string Text(params string[] path) { return Obj(path).GetComponent<UILabel>().text; }
+	protected static string SpriteOf(params string[] path) { return Obj(path).GetComponent<UISprite>().spriteName; }
+	protected static bool Active(params string[] path) { return Obj(path).activeInHierarchy; }
+
+	protected static T Get<T>(object target, string field)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) return (T)f.GetValue(target);
+		}
+		throw new ArgumentException(field);
+	}
+
+	protected static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
 	/// <summary>A first pick of characters 0 and 1 and a started run.</summary>
 	protected string StartRun()

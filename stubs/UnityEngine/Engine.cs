@@ -42,6 +42,7 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			Time.frameCount = 0;
+			PlayerPrefs.Reload();
 			Loading = true;
 		}
 
@@ -228,7 +229,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Declared))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly && IsSerializable(f.FieldType))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && IsSerializable(f.FieldType))
 						yield return f;
 		}
 

@@ -13,6 +13,9 @@ namespace UnityEngine
 		private static Dictionary<string, string> values;
 		private static string loadedFrom;
 
+		/// <summary>A new start reads the saved file again; what was not saved is gone.</summary>
+		internal static void Reload() { values = null; }
+
 		private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		private static Dictionary<string, string> Values
@@ -137,7 +140,11 @@ namespace UnityEngine
 		private float playedTime = -1f;
 
 		public bool isPlaying { get { return playedTime >= 0f; } }
-		public void Play() { playedTime = 0f; }
+		public void Play()
+		{
+			playedTime = 0f;
+			Console.WriteLine("[" + name + "] animation plays");
+		}
 
 		private void OnEnable() { if (playAutomatically) Play(); }
 		private void OnDisable() { playedTime = -1f; }
