@@ -121,7 +121,6 @@ namespace UnityEngine
 		private static void Resume(Coroutine c)
 		{
 			if (!coroutines.Contains(c)) return;
-			if (c.wait is WWW www && !www.isDone) return;
 			bool more;
 			try { more = c.routine.MoveNext(); }
 			catch { coroutines.Remove(c); throw; }

@@ -64,7 +64,6 @@ namespace UnityEngine
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
-		public static float Abs(float f) { return Math.Abs(f); }
 
 		/// <summary>Moves toward target, closing most of the gap within smoothTime; velocity keeps the rate.</summary>
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)

@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 		public static Object Instantiate(Object original) { return Engine.Instantiate((GameObject)original); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 	}
 
 	public class GameObject : Object
@@ -39,7 +38,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;

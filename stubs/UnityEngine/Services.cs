@@ -83,18 +83,14 @@ namespace UnityEngine
 		private const string BlankJpeg = "/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDABALDA4MChAODQ4SERATGCgaGBYWGDEjJR0oOjM9PDkzODdASFxOQERXRTc4UG1RV19iZ2hnPk1xeXBkeFxlZ2P/wAALCAABAAEBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAAB//EABQQAQAAAAAAAAAAAAAAAAAAAAD/2gAIAQEAAD8AQH//2Q==";
 	}
 
-	/// <summary>Reads a file of this machine (a path or a file:// URL).</summary>
+	/// <summary>Reads a file of this machine (a path or a file:// URL) at once; a coroutine waiting on it resumes next frame.</summary>
 	public class WWW
 	{
 		public byte[] bytes { get; private set; }
-		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url)
 		{
-			string path = url.StartsWith("file://") ? url.Substring(7) : url;
-			try { bytes = File.ReadAllBytes(path); }
-			catch (IOException e) { error = e.Message; bytes = new byte[0]; }
+			bytes = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url);
 		}
 
 		public static string EscapeURL(string s, System.Text.Encoding e) { return System.Web.HttpUtility.UrlEncode(s, e); }
@@ -109,14 +105,11 @@ namespace UnityEngine
 	{
 		public bool mute;
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = clip != null;
-			if (!mute && isPlaying) Console.WriteLine("[" + name + "] play " + clip.name);
+			if (!mute && clip != null) Console.WriteLine("[" + name + "] play " + clip.name);
 		}
-		public void Pause() { isPlaying = false; }
+		public void Pause() { }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volume)
 		{
