@@ -110,6 +110,9 @@ public class GameTests : SceneTest
 		Do("click back");
 		Assert.True(Active("SelectPanel", "Choice"));
 		Assert.Equal("face1", SpriteOf("SelectPanel", "Face"));
+		Game();
+		Assert.True(gm.anLockFlags[0].flags[2]);
+		Assert.Equal(50, gm.myCoin);
 	}
 
 	[Fact]
