@@ -81,7 +81,7 @@ public static class GameScene
 		s.Button("se", settingP, setting.OnOffSE);
 		s.Button("close", settingP, dialog.OnCloseDialog);
 
-		play = BuildPlay(s, cTypeAtlas);
+		play = BuildPlay(s, cTypeAtlas, atlas);
 
 		string[] bgmNames = Enum.GetNames(typeof(GameManager.Audio)).Where(n => n != "stop").ToArray();
 		Func<string, AudioClip> clip = n => new AudioClip(n);
@@ -157,7 +157,7 @@ public static class GameScene
 		s.Button("twitter", paper, gm.OnLuckTwitter);
 	}
 
-	private static Play BuildPlay(Shell s, Atlass[] cTypeAtlas)
+	private static Play BuildPlay(Shell s, Atlass[] cTypeAtlas, Func<string, UIAtlas> atlas)
 	{
 		GameObject playObj = s.Obj("Play", active: false);
 		Play play = playObj.AddComponent<Play>();
@@ -186,8 +186,6 @@ public static class GameScene
 		GameObject bg = s.Obj("Background", playObj);
 		MoveBg moveBg = s.Add<MoveBg>(bg, "speed", 10f, "bg1", s.Sprite("bg1", bg, "bg").transform, "bg2", s.Sprite("bg2", bg, "bg", x: 1300).transform);
 
-		GameObject atlases = GameObject.Find("Atlases");
-		Func<string, UIAtlas> atlas = n => s.Obj(n, atlases).AddComponent<UIAtlas>();
 		Func<string, GameObject[]> extras = n => Enumerable.Range(0, 6).Select(i => s.Obj(n + i, moves, false)).ToArray();
 		Func<string, GameObject[]> randoms = n => Enumerable.Range(0, 4).Select(i => s.Obj(n + i, moves, false)).ToArray();
 		PlayObjects objects = BuildPlayObjects(s, moves);

@@ -14,10 +14,7 @@ public static class TransformExtensions
 
 	public static void localPositionXY(this Transform t,float x,float y)
 	{
-		Vector3 v = t.localPosition;
-		v.x = x;
-		v.y = y;
-		t.localPosition = v;
+		t.localPosition = WithXY(t.localPosition,x,y);
 	}
 
 	public static void addPositionX(this Transform t,float dx)
@@ -29,10 +26,7 @@ public static class TransformExtensions
 
 	public static void addLocalPositionXY(this Transform t,Vector2 d)
 	{
-		Vector3 v = t.localPosition;
-		v.x += d.x;
-		v.y += d.y;
-		t.localPosition = v;
+		t.localPosition = WithXY(t.localPosition,t.localPosition.x+d.x,t.localPosition.y+d.y);
 	}
 
 	public static void positionY(this Transform t,float y)
@@ -44,18 +38,12 @@ public static class TransformExtensions
 
 	public static void positionXY(this Transform t,Vector3 p)
 	{
-		Vector3 v = t.position;
-		v.x = p.x;
-		v.y = p.y;
-		t.position = v;
+		t.position = WithXY(t.position,p.x,p.y);
 	}
 
 	public static void setScaleXY(this Transform t,float s)
 	{
-		Vector3 v = t.localScale;
-		v.x = s;
-		v.y = s;
-		t.localScale = v;
+		t.localScale = WithXY(t.localScale,s,s);
 	}
 
 	public static void setRotateZ(this Transform t,float z)
@@ -63,5 +51,13 @@ public static class TransformExtensions
 		Vector3 v = t.localEulerAngles;
 		v.z = z;
 		t.localEulerAngles = v;
+	}
+
+	// The vector with x and y replaced, z kept.
+	private static Vector3 WithXY(Vector3 v,float x,float y)
+	{
+		v.x = x;
+		v.y = y;
+		return v;
 	}
 }

@@ -163,7 +163,7 @@ namespace UnityEngine
 			c.gameObject = go;
 			FillDefaults(c);
 			go.components.Add(c);
-			if (c is Behaviour b && Find(type, "Update", 0) != null) updatable.Add(b);
+			if (c is Behaviour b && Find(type, "Update") != null) updatable.Add(b);
 			if (!Loading && go.activeInHierarchy) Activate(c);
 			return c;
 		}
@@ -197,12 +197,13 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		private static MethodInfo Find(Type type, string name, int args)
+		/// <summary>The method of that name with no parameter or one, on the class or its base classes.</summary>
+		private static MethodInfo Find(Type type, string name)
 		{
 			if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(Declared))
-					if (m.Name == name && m.GetParameters().Length <= args) { found = m; break; }
+					if (m.Name == name && m.GetParameters().Length <= 1) { found = m; break; }
 			methods[(type, name)] = found;
 			return found;
 		}
@@ -210,7 +211,7 @@ namespace UnityEngine
 		/// <summary>Sends a message to one component: the method of that name, private ones included.</summary>
 		public static object Send(Component c, string name, object arg = null)
 		{
-			MethodInfo m = Find(c.GetType(), name, 1);
+			MethodInfo m = Find(c.GetType(), name);
 			if (m == null) return null;
 			try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
@@ -218,7 +219,7 @@ namespace UnityEngine
 
 		internal static object Call(Component c, string name)
 		{
-			if (Find(c.GetType(), name, 1) == null) Debug.LogWarning("Trying to call " + name + " on " + c.name + ", which has no such method");
+			if (Find(c.GetType(), name) == null) Debug.LogWarning("Trying to call " + name + " on " + c.name + ", which has no such method");
 			return Send(c, name);
 		}
 
