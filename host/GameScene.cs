@@ -53,7 +53,7 @@ public static class GameScene
 		GameObject initChoice = s.Obj("Choice", selectInitP), initConfirm = s.Obj("Confirm", selectInitP, false);
 		s.Set(selectInit, "selectP", initChoice, "confirmP", initConfirm,
 			"mainSelect", s.Sprite("MainMark", initChoice, "mark1", false).transform, "subSelect", s.Sprite("SubMark", initChoice, "mark2", false).transform,
-			"selectBtns", Enumerable.Range(0, 6).Select(i => s.Button(i.ToString(), initChoice, selectInit.OnSelect)).ToArray());
+			"selectBtns", Enumerable.Range(0, 6).Select(i => s.Button(i.ToString(), initChoice, selectInit.OnSelect, i * 100)).ToArray());
 		s.Button("reselect", initConfirm, selectInit.OnReSelect);
 		s.Button("ok", initConfirm, selectInit.OnStart);
 
@@ -124,7 +124,7 @@ public static class GameScene
 			"charaBackSPs", Enumerable.Range(0, 6).Select(i => slotSprite(i, "back")).ToArray(),
 			"valueFrame", frames, "charaValue", frames.Select((f, i) => s.Label("price" + i, f.gameObject)).ToArray(),
 			"charaAtlas", Enumerable.Range(0, 6).Select(i => s.Obj("slot" + i, slotAtlases).AddComponent<UIAtlas>()).ToArray(),
-			"selectBtns", Enumerable.Range(0, 6).Select(i => s.Button(i.ToString(), choice, select.OnSelect)).ToArray(),
+			"selectBtns", Enumerable.Range(0, 6).Select(i => s.Button(i.ToString(), choice, select.OnSelect, i * 100)).ToArray(),
 			"confirmAtlas", s.Obj("ConfirmAtlas", slotAtlases).AddComponent<UIAtlas>(),
 			"confirmFace", s.Sprite("Face", confirm, "face1"), "confirmValue", s.Label("Price", confirm),
 			"confirmLabel", s.Label("Text", confirm, "このキャラクターを解放しますか？"), "confirmBtns", buttons, "FailedBtn", failed);

@@ -37,7 +37,9 @@ public static class ToolsScene
 		s.Add<MoveSprite>(cloud, "moveSpeed", new Vector2(0, 100), "myTrans", cloud.transform);
 		s.Add<UISprite>(cloud, "spriteName", "cloud");
 		GameObject smoke = s.Sprite("Smoke", null, "smoke").gameObject;
-		s.Add<Smoke>(smoke, "myTrans", smoke.transform);
+		Smoke smokeScript = s.Add<Smoke>(smoke, "myTrans", smoke.transform);
+		s.Button("smoke_pause", null, smokeScript.pauseSmoke);
+		s.Button("smoke_resume", null, smokeScript.resumeSmoke);
 		GameObject enemyOut = s.Sprite("EnemyOut", null, "enemy_out").gameObject;
 		s.Add<EnemyOut>(enemyOut, "anime", s.Add<Animation>(enemyOut, "length", 1f, "playAutomatically", true));
 

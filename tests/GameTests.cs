@@ -63,7 +63,9 @@ public class GameTests : SceneTest
 		Assert.True(Active("SelectInitPanel"));
 		Do("click 0", "click 1");
 		Assert.True(Active("SelectInitPanel", "Confirm"));
-		Do("click reselect", "click 2", "click 3", "click ok");
+		Do("click reselect", "click 2");
+		Assert.Equal(200f, Obj("SelectInitPanel", "MainMark").transform.position.x);
+		Do("click 3", "click ok");
 		Assert.True(gm.anLockFlags[0].flags[2] && gm.anLockFlags[0].flags[3] && !gm.anLockFlags[0].flags[0]);
 		Assert.Equal(0, gm.myCoin);
 		Assert.True(Obj("luck").activeSelf);

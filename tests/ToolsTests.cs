@@ -59,7 +59,14 @@ public class ToolsTests : SceneTest
 
 		var heights = Enumerable.Range(0, 40).Select(i => { Do("wait 0.1"); return Obj("MoveSprite").transform.localPosition.y; }).ToList();
 		Assert.True(heights.Max() > -100 && heights.Min() < -1000);
-		Assert.True(Obj("Smoke").transform.localPosition.x < 0);
+		Transform smoke = Obj("Smoke").transform;
+		Assert.True(smoke.localPosition.x < 0);
+		Do("click smoke_pause");
+		float smokeX = smoke.localPosition.x;
+		Do("wait 0.5");
+		Assert.Equal(smokeX, smoke.localPosition.x);
+		Do("click smoke_resume", "wait 0.1");
+		Assert.NotEqual(smokeX, smoke.localPosition.x);
 		Assert.False(Obj("EnemyOut").activeSelf);
 		Assert.Contains("name : Enemy", Do("collide KillZone Enemy"));
 	}
