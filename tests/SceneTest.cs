@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -61,15 +60,7 @@ public abstract class SceneTest : IDisposable
 	protected static string SpriteOf(params string[] path) { return Obj(path).GetComponent<UISprite>().spriteName; }
 	protected static bool Active(params string[] path) { return Obj(path).activeInHierarchy; }
 
-	protected static T Get<T>(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(target);
-		}
-		throw new ArgumentException(field);
-	}
+	protected static T Get<T>(object target, string field) { return (T)Shell.Field(target, field).GetValue(target); }
 
 	protected static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
