@@ -19,7 +19,8 @@ public class Enemy : MonoBehaviour
 	private void Start()
 	{
 		// Stomp: tilt while popping up 30, then drop 220. Its completion restores the colliders,
-		// rotation and sprite before disabling the object, so it can be pooled again.
+		// rotation and sprite before disabling the object, so it can be pooled again. It is held
+		// paused until HeadShot restarts it.
 		mySeq = DOTween.Sequence().SetAutoKill(false);
 		mySeq.Append(myTrans.DOLocalRotate(new Vector3(0,0,-110),0.25f));
 		mySeq.Join(myTrans.DOLocalMoveY(30,0.1f)).SetRelative();
@@ -32,6 +33,7 @@ public class Enemy : MonoBehaviour
 				gameObject.SetActive(false);
 				return;
 			});
+		mySeq.Pause();
 	}
 
 	public void OnFly()

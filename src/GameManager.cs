@@ -597,7 +597,8 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
     // おみくじ加算
     public void SetLuckBonus(int luck)
     {
-        LuckCount++;
+        // The new day's reset (-1) draws nothing, so only a draw is counted.
+        if (luck >= 0) LuckCount++;
 
         todayLuck = luck;
         ConfirmLuckBonus();

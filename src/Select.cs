@@ -134,9 +134,9 @@ public class Select : MonoBehaviour
 		selectBtns[subNum].isEnabled = true;
 		selectMark.position = selectBtns[mainNum].transform.position;
 
-		// The main's button is greyed and marked only when flags[mainNum] is set on the page being
-		// shown, which can differ from the main's own page mType.
-		if(GameManager.Instance.anLockFlags[tempPage].flags[mainNum])
+		// The main's button is greyed and marked only on the main's own page mType; on other pages
+		// the same index belongs to another character.
+		if(tempPage == mType)
 		{
 			//選択不可能なら
 			selectBtns[mainNum].isEnabled = false;
@@ -173,7 +173,7 @@ public class Select : MonoBehaviour
 		selectMark.position = selectBtns[subNum].transform.position;
 
 
-		if(GameManager.Instance.anLockFlags[tempPage].flags[subNum])
+		if(tempPage == sType)
 		{
 			selectBtns[subNum].isEnabled = false;
 			selectMark.gameObject.SetActive(true);

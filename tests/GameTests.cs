@@ -78,11 +78,15 @@ public class GameTests : SceneTest
 	[Fact]
 	public void Select_PagesModesAndSwap_StartsWithSavedPicks()
 	{
-		Saved("PlayerPrefsPlayCount", 1, "PlayerPrefsAnLockFlagType0", "111000", "SelectCharacterMain", 0, "SelectCharacterSub", 1);
+		Saved("PlayerPrefsPlayCount", 1, "PlayerPrefsAnLockFlagType0", "111000", "PlayerPrefsAnLockFlagType1", "110000", "SelectCharacterMain", 0, "SelectCharacterSub", 1);
 		Game();
 		Do("click start");
 		Assert.True(Active("SelectPanel"));
 		Assert.Equal("1/4", Text("SelectPanel", "Page"));
+		Do("click right", "click sub", "click main");
+		Assert.Contains(shell.Clickable(), b => b.name == "0");
+		Assert.False(Active("SelectPanel", "MainMark") || Active("SelectPanel", "SubMark"));
+		Do("click left");
 		Do("click right", "click right", "click right");
 		Assert.Equal("4/4", Text("SelectPanel", "Page"));
 		Assert.True(Active("ComingSoon"));
@@ -178,6 +182,7 @@ public class GameTests : SceneTest
 		Assert.False(enemy.activeSelf);
 		Assert.Equal(heights[enemy] - 190, enemy.transform.localPosition.y, 1);
 		Assert.True(enemy.GetComponent<BoxCollider2D>().enabled);
+		Assert.Contains(Engine.Objects, o => o.tag == "Enemy" && o != enemy && o.activeSelf);
 	}
 
 	[Fact]

@@ -1,8 +1,7 @@
 // Replacement for the DOTween library (namespace DG.Tweening), with the members the game calls.
 // Tweens run over scaled time in the engine's frame loop, moved by a hidden updater object, and
-// start on their own at the next frame. As the game's tween settings have it (tweeners play on
-// their own, sequences do not), a Sequence waits for Play or Restart, so one can be built ahead
-// and restarted on each use. Values change linearly between start and end.
+// start on their own at the next frame, sequences too, unless paused before then. Values change
+// linearly between start and end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -173,7 +172,7 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static Sequence Sequence() { return Add(new Sequence { playing = false }); }
+		public static Sequence Sequence() { return Add(new Sequence()); }
 
 		public static bool IsTweening(object id)
 		{
