@@ -86,8 +86,7 @@ public class GameTests : SceneTest
 		Do("click right", "click sub", "click main");
 		Assert.Contains(shell.Clickable(), b => b.name == "0");
 		Assert.False(Active("SelectPanel", "MainMark") || Active("SelectPanel", "SubMark"));
-		Do("click left");
-		Do("click right", "click right", "click right");
+		Do("click right", "click right");
 		Assert.Equal("4/4", Text("SelectPanel", "Page"));
 		Assert.True(Active("ComingSoon"));
 		Assert.DoesNotContain(shell.Clickable(), b => b.name == "right");
