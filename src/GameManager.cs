@@ -842,9 +842,9 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
 
     private IEnumerator PostLINE()
     {
-        string         shareText = string.Format("ねこ松さん！走ります！！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run");
+        string         shareText = "ねこ松さん！走ります！！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run";
         yield return new WaitForEndOfFrame();
-        Application.OpenURL("http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(string.Format(shareText), System.Text.Encoding.UTF8));
+        Application.OpenURL("http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(shareText, System.Text.Encoding.UTF8));
     }
 
     // Twitter
@@ -887,14 +887,13 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
 
         // Picks one of twelve images, share_0 to share_11.
         string         fileName = string.Format("/share_{0}.jpg",UnityEngine.Random.Range(0,12));
-        string         shareText = string.Format("ねこ松さん！走ります！！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run");
+        string         shareText = "ねこ松さん！走ります！！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run";
         string         filePath = Application.persistentDataPath + fileName;
 
 
         if (!System.IO.File.Exists(filePath))
         {
-            WWW www = null;
-            www = new WWW(Application.streamingAssetsPath + fileName);
+            WWW www = new WWW(Application.streamingAssetsPath + fileName);
             yield return www;
             System.IO.File.WriteAllBytes(filePath, www.bytes);
         }
@@ -926,7 +925,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
         Application.CaptureScreenshot("screenshot.jpg");
         yield return new WaitForEndOfFrame ();
 
-        string         shareText = string.Format("今日のねこ松さんの運勢！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run");
+        string         shareText = "今日のねこ松さんの運勢！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run";
         string         filePath = Application.persistentDataPath + "/screenshot.jpg";
         SocialConnector.PostMessage(
                 SocialConnector.ServiceType.Line,
@@ -953,7 +952,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
         Application.CaptureScreenshot("screenshot.jpg");
 		yield return new WaitForEndOfFrame ();
 
-        string         shareText = string.Format("今日のねこ松さんの運勢！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run");
+        string         shareText = "今日のねこ松さんの運勢！\n【Android】https://play.google.com/store/apps/details?id=com.quavirix.run";
         string         filePath = Application.persistentDataPath + "/screenshot.jpg";
 
         SocialConnector.PostMessage(

@@ -20,7 +20,7 @@ public class Luck : MonoBehaviour
 
 		for(int i = 0;i < lucks.Length;i ++)
 		{
-			Debug.Log(string.Format("{0} : 出現確率 : {1}%",lucks[i],(float)countDatas[i]/(float)totalCount * 100));
+			Debug.Log(string.Format("{0} : 出現確率 : {1}%",lucks[i],(float)countDatas[i]/totalCount * 100));
 		}
 	}
 	

@@ -447,7 +447,7 @@ public class Play : MonoBehaviour
         {
             GameManager.Instance.GameOverSE();
             ChangeTimeScale(0.5f);
-            bool dir = (Random.Range(0, 2) == 1) ? true : false;
+            bool dir = Random.Range(0, 2) == 1;
             // By now the lead slot already shows the partner after the swap, so the greyed icon
             // uses cSub.
             mainISP.spriteName = "icon" + GameManager.Instance.cSub + "d";

@@ -96,7 +96,7 @@ public class Player : MonoBehaviour
             controllFlag = false;
             GetComponent<Collider2D>().isTrigger = true;
             rigid2d.fixedAngle = false;
-            rigid2d.AddForceAtPosition(new Vector2(0.5f, 2f), Vector2.right * 1f, ForceMode2D.Impulse);
+            rigid2d.AddForceAtPosition(new Vector2(0.5f, 2f), Vector2.right, ForceMode2D.Impulse);
             dEffect.SetActive(true);
             dEffect.transform.positionXY ( (c.gameObject.transform.position+transform.position)/2 );
             Invoke("HideEffect", 0.25f);

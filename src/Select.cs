@@ -243,11 +243,11 @@ public class Select : MonoBehaviour
 				{
 					// The selected button is disabled only on the page of its own type; on other
 					// pages the same index belongs to another character.
-					selectBtns[mainNum].isEnabled = tempPage == mType ? false : true;
+					selectBtns[mainNum].isEnabled = tempPage != mType;
 				}
 				else
 				{
-					selectBtns[subNum].isEnabled = tempPage == sType ? false : true;
+					selectBtns[subNum].isEnabled = tempPage != sType;
 				}
 				
 				// Unlocked slots are drawn white with no cost; locked ones are grey and show their

@@ -9,8 +9,8 @@ public class Setting : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		bgmLabel.text = (GameManager.Instance.bgmFlag==true)? "on":"off";
-		seLabel.text = (GameManager.Instance.seFlag==true)? "on":"off";
+		bgmLabel.text = GameManager.Instance.bgmFlag ? "on":"off";
+		seLabel.text = GameManager.Instance.seFlag ? "on":"off";
 	}
 	
 	/// <summary>
@@ -18,10 +18,10 @@ public class Setting : MonoBehaviour {
 	/// </summary>
 	public void OnOffBGM () {
 		GameManager.Instance.OnBGM();
-		bgmLabel.text = (GameManager.Instance.bgmFlag==true)? "on":"off";
+		bgmLabel.text = GameManager.Instance.bgmFlag ? "on":"off";
 	}
 	public void OnOffSE () {
 		GameManager.Instance.OnSE();
-		seLabel.text = (GameManager.Instance.seFlag==true)? "on":"off";
+		seLabel.text = GameManager.Instance.seFlag ? "on":"off";
 	}
 }
