@@ -5,7 +5,7 @@ using Kayac.Lobi.SDK;
 using UnityEngine;
 using Xunit;
 
-// One test for each job of the game scene, played through the host's scene and typed commands.
+// One test for each feature of the game scene, played through the host's scene and typed commands.
 public class GameTests : SceneTest
 {
 	private static string Today { get { return DateTime.Today.ToString(); } }

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The tools scene's jobs: the older runner, the small pickups and decor, Luck and Test.
+// The tools scene's parts: the older runner, the small pickups and decor, Luck and Test.
 public class ToolsTests : SceneTest
 {
 	private Shell Tools() { return shell = ToolsScene.Build(); }
