@@ -18,10 +18,10 @@ public class Item : MonoBehaviour
 		mySprite.MakePixelPerfect();
 		
 		//0.2秒後 非表示にしてアイテム名に戻しておく
-		Invoke("showEffect",0.2f);
+		Invoke("hideEffect",0.2f);
 	}
 	
-	private void showEffect()
+	private void hideEffect()
 	{
 		gameObject.SetActive(false);
 		
