@@ -47,13 +47,7 @@ public abstract class SceneTest : IDisposable
 	/// <summary>The object of that name whose ancestors include the names before it.</summary>
 	protected static GameObject Obj(params string[] path)
 	{
-		return Engine.Objects.First(o => o.name == path[path.Length - 1] && path.Take(path.Length - 1).All(p => Ancestor(o, p)));
-	}
-
-	private static bool Ancestor(GameObject o, string name)
-	{
-		for (Transform t = o.transform.parent; t != null; t = t.parent) if (t.name == name) return true;
-		return false;
+		return Engine.Objects.First(o => o.name == path[path.Length - 1] && path.Take(path.Length - 1).All(p => Shell.SelfOrAncestor(o, t => t.name == p)));
 	}
 
 	protected static string Text(params string[] path) { return Obj(path).GetComponent<UILabel>().text; }
