@@ -32,7 +32,7 @@ public class GameTests : SceneTest
 		Saved("PlayerPrefsMyCoin", 120, "PlayerPrefsBestScore", 42, "PlayerPrefsTodayLuck", 1);
 		Application.systemLanguage = SystemLanguage.Japanese;
 		Game();
-		string run = Do("wait 0.1");
+		Do("wait 0.1");
 		Assert.Contains("[nend] banner shown", output.ToString());
 		Assert.DoesNotContain(Engine.Objects, o => o.name == "AdMob");
 		Assert.Equal("42", Text("Title", "Best"));
